@@ -1,0 +1,99 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using System.Collections.Generic;
+
+public abstract class BaseDynamicUI : NamedMonoBehaviour
+{
+    protected List<Vector3> childPositions;
+
+    /// <summary>
+    /// Stores child positions in order across all roots; FlipChildren indexes this list in the same
+    /// order.
+    /// </summary>
+    protected void InitChildren(List<Transform> roots)
+    {
+        childPositions = new List<Vector3>();
+
+        foreach (Transform root in roots)
+        {
+            foreach (Transform child in root)
+            {
+                childPositions.Add(child.localPosition);
+            }
+        }
+    }
+
+    protected void FlipChildren(Transform robot, bool flip)
+    {
+        List<Transform> roots = new List<Transform>();
+        roots.Add(robot);
+
+        FlipChildren(roots, flip);
+    }
+
+    /// <summary>
+    /// Positions are captured on the first call only, so later calls must pass the same roots with
+    /// the same child count and order.
+    /// </summary>
+    protected void FlipChildren(List<Transform> roots, bool flip)
+    {
+        if (childPositions == null)
+        {
+            InitChildren(roots);
+        }
+
+        foreach (Transform root in roots)
+        {
+            // The index restarts at zero for each root, so with several roots every one after the
+            // first reads the first root's saved positions.
+            int i = 0;
+
+            foreach (Transform child in root)
+            {
+                // Mirroring negates local x from the saved position, so flipping twice or
+                // unflipping returns the original layout.
+                child.localPosition = flip ? new Vector3(-childPositions[i].x, childPositions[i].y, childPositions[i].z) : childPositions[i];
+
+                i++;
+            }
+        }
+    }
+
+    public virtual void Initialize(Action<BaseDynamicUI> customInit)
+    {
+
+    }
+
+    public virtual void Deinitialize()
+    {
+
+    }
+
+    protected void DestroyTransformCollection(IEnumerable<Transform> collection)
+    {
+        foreach (Transform element in collection)
+        {
+            Destroy(element.gameObject);
+        }
+    }
+
+    public static string Capitalize(string multiword)
+    {
+        // Splits on single spaces only; empty words from repeated spaces are kept, so the spacing
+        // survives the join.
+        string[] words = multiword.Split(' ');
+
+        for (int i = 0; i < words.Length; i++)
+        {
+            char[] a = words[i].ToCharArray();
+            if (a.Length > 0)
+            {
+                a[0] = char.ToUpper(a[0]);
+            }
+            words[i] = new string(a);
+        }
+
+        return string.Join(" ", words);
+    }
+}
