@@ -102,7 +102,7 @@ public class MainGameFlow : MonoSingletonPrefab<MainGameFlow>
         if (mainCamera == null)
             mainCamera = Camera.main;
 
-        m_mainSceneName = SceneManager.GetActiveScene().name;
+        m_mainSceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
     }
 
     public void AddCharacterOnGame(CharacterBehaviour ch)

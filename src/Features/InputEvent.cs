@@ -1,0 +1,10 @@
+namespace Features
+{
+	public enum InputEvent
+	{
+		KeyPressed,
+		KeyDown,
+		KeyUp,
+		PositionChanged
+	}
+}
