@@ -43,12 +43,11 @@ public abstract class BaseDynamicUI : NamedMonoBehaviour
             InitChildren(roots);
         }
 
+        // The index runs on across roots, in the order InitChildren stored them.
+        int i = 0;
+
         foreach (Transform root in roots)
         {
-            // The index restarts at zero for each root, so with several roots every one after the
-            // first reads the first root's saved positions.
-            int i = 0;
-
             foreach (Transform child in root)
             {
                 // Mirroring negates local x from the saved position, so flipping twice or

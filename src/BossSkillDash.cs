@@ -44,8 +44,9 @@ public class BossSkillDash : BossSkill
     public override void OnPostHit()
     {
         base.OnPostHit();
-        // Only the trail is disabled after the hit; the god collider enabled in OnActive stays on.
+        // The trail and the god collider enabled in OnActive are both turned off after the hit.
         m_owner.m_godTrailRenderer.enabled = false;
+        m_owner.m_godCollider.enabled = false;
     }
 
 }

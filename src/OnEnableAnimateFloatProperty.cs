@@ -115,7 +115,7 @@ public class OnEnableAnimateFloatProperty : OnEnableAnimateProperty
 
         do
         {
-            mat.SetFloat(propertyName, blink ? value : mat.GetFloat(propertyName));
+            mat.SetFloat(propertyName, blink ? value : savedInitialValue);
 
             blink = !blink;
             yield return new WaitForSeconds(Delay);

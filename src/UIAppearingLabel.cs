@@ -85,9 +85,9 @@ public class UIAppearingLabel : MonoBehaviour
             
             splitText += lines[i] + " ";
 
-            // With lineNumbersBeforeStopping at 3, a chunk closes at line indices 2, 4, 6 and so
-            // on; the value 1 divides by zero.
-            if (i % (lineNumbersBeforeStopping - 1) == 0 && i > 0)
+            // A chunk closes after every lineNumbersBeforeStopping lines, e.g. at line indices 2, 5,
+            // 8 for 3.
+            if ((i + 1) % lineNumbersBeforeStopping == 0)
             {
                 result.Add(splitText);
                 splitText = string.Empty;

@@ -108,9 +108,8 @@ public class UIManager : MonoBehaviour
 				if(m_blackStripesPauseTimer <= 0.0f){
 					m_blackStripesFadeTimer -= Time.deltaTime;
 					Color col = m_blackStripeBottom.color;
-					// The fade-out divides by the fade-in time while the timer starts from the
-					// fade-out time. With equal times, alpha falls from 1 to 0.
-					col.a = (m_blackStripesFadeTimer/ m_blackStripesFadeInTime);
+					// Alpha falls from 1 to 0 as the fade-out timer counts down.
+					col.a = (m_blackStripesFadeTimer/ m_blackStripesFadeOutTime);
 					m_blackStripeBottom.color = col;
 					m_blackStripeTop.color = col;
 					

@@ -5,7 +5,7 @@ namespace Features
 {
 	/// <summary>
 	/// Dispatches registered keyboard, mouse and axis callbacks every frame and destroys itself
-	/// once no key or mouse callbacks remain.
+	/// once no key, mouse or axis callbacks remain.
 	/// </summary>
 	public class InputManager : MonoSingleton<InputManager>
 	{
@@ -102,8 +102,6 @@ namespace Features
                 keyEvents.Remove(keyEvent);
             }
 
-            // Axis listeners are not considered here, so the manager can be destroyed while axis
-            // callbacks are still registered.
             CheckForDestruction();
 		}
 
@@ -269,8 +267,8 @@ namespace Features
 		#region Private Methods
 		void CheckForDestruction()
 		{
-			// Only key callbacks and the mouse count are checked; nbAxesEvents plays no part.
-			if( keyEvents.Count == 0 && nbMouseEvents == 0 )
+			// The manager goes only once no key, mouse or axis callback is left.
+			if( keyEvents.Count == 0 && nbMouseEvents == 0 && nbAxesEvents == 0 )
 			{
 				Destroy( gameObject );
 			}
