@@ -190,7 +190,7 @@ public class Arena
             scene.Add(playerObject);
             scene.Add(pillarObject);
 
-            devices[i] = new InputDevice("Controller" + i);
+            devices[i] = new InputDevice();
             InputManager.AttachDevice(devices[i]);
         }
 

@@ -138,6 +138,14 @@ public class MatchTests
     }
 
     [Fact]
+    public void DestroyingTheFlowStopsTheControllersRumble()
+    {
+        arena.devices[2].Vibrate(1);
+        Object.DestroyImmediate(arena.flow.gameObject);
+        Assert.Equal(0, arena.devices[2].Vibration);
+    }
+
+    [Fact]
     public void TheDashRunsItsPhasesInOrderAndEndsWithTheGodColliderOff()
     {
         CharacterBehaviour deity = arena.players[0];

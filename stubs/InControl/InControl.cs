@@ -34,9 +34,8 @@ namespace InControl
 	{
 		readonly InputControl[] controls = { new InputControl(), new InputControl(), new InputControl() };
 
-		public InputDevice(string name) { Name = name; LeftStick = new TwoAxisInputControl(); }
+		public InputDevice() { LeftStick = new TwoAxisInputControl(); }
 
-		public string Name { get; private set; }
 		public TwoAxisInputControl LeftStick { get; private set; }
 		/// <summary>Motor intensity of the last Vibrate call.</summary>
 		public float Vibration { get; private set; }

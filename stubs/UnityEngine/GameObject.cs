@@ -108,19 +108,16 @@ public class Component : Object
     public string tag => go.m_Tag;
     public T GetComponent<T>() => go.GetComponent<T>();
     public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-    public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
-    public void SendMessageUpwards(string methodName, SendMessageOptions options) => Upwards(methodName, null, options);
-    public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Upwards(methodName, new[] { value }, options);
+    public void SendMessageUpwards(string methodName, SendMessageOptions options) => Upwards(methodName, null);
+    public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Upwards(methodName, new[] { value });
 
-    void Upwards(string methodName, object[] args, SendMessageOptions options)
+    void Upwards(string methodName, object[] args)
     {
-        bool any = false;
         for (var t = go.tr; t is object; t = t.m_Parent)
             if (t.go.activeInHierarchy)
                 foreach (var c in t.go.comps.ToArray())
-                    if (c is MonoBehaviour && !c.destroyed && Host.Send(c, methodName, args)) any = true;
-        if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogWarning("SendMessage " + methodName + " has no receiver!");
+                    if (c is MonoBehaviour && !c.destroyed) Host.Send(c, methodName, args);
     }
 
     internal virtual bool Enabled => true;

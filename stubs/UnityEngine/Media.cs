@@ -117,15 +117,14 @@ public class AnimationClip : Object
 
 public class AnimationState
 {
-    internal AnimationState(string name, AnimationClip clip) { this.name = name; this.clip = clip; }
-    public string name { get; }
+    internal AnimationState(AnimationClip clip) { this.clip = clip; }
     public AnimationClip clip { get; }
     public float time { get; set; }
     public float speed { get; set; } = 1f;
     public int layer { get; set; }
     public bool enabled { get; set; }   // playing
     public float length => clip != null ? clip.length : 0f;
-    public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
+    public float normalizedTime { set => time = value * length; }
     internal void Halt() { enabled = false; time = 0f; }
 }
 
@@ -143,13 +142,13 @@ public class Animation : Behaviour
             if (states == null)
             {
                 states = new Dictionary<string, AnimationState>();
-                for (int i = 0; i < m_Names.Count; i++) states[m_Names[i]] = new AnimationState(m_Names[i], m_Clips[i]);
+                for (int i = 0; i < m_Names.Count; i++) states[m_Names[i]] = new AnimationState(m_Clips[i]);
             }
             return states;
         }
     }
 
-    public AnimationClip clip { get => m_Clip; set => m_Clip = value; }
+    public AnimationClip clip { set => m_Clip = value; }
     public AnimationState this[string name] => States.TryGetValue(name, out var s) ? s : null;
 
     public void AddClip(AnimationClip clip, string newName)
@@ -157,7 +156,7 @@ public class Animation : Behaviour
         var s = States;
         m_Names.Add(newName);
         m_Clips.Add(clip);
-        s[newName] = new AnimationState(newName, clip);
+        s[newName] = new AnimationState(clip);
     }
 
     public bool Play() => m_Clip != null && Play(m_Clip.name);

@@ -23,7 +23,6 @@ public class Object
         set { if (this is Component c && c.go != null) c.go.m_Name = value; else m_Name = value; }
     }
 
-    public override string ToString() => name + " (" + GetType().FullName + ")";
     // Equality is by reference; a destroyed object also equals null.
     public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
     public override int GetHashCode() => id;

@@ -10,7 +10,7 @@ public class Collider : Component
     [SerializeField] internal bool m_IsTrigger;
 
     public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-    public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
+    public bool isTrigger { set => m_IsTrigger = value; }
 
     // The Rigidbody on this object or its nearest ancestor.
     public Rigidbody attachedRigidbody
@@ -37,7 +37,7 @@ public class Rigidbody : Component
     Vector3 force;
 
     public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
-    public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
+    public bool useGravity { set => m_UseGravity = value; }
     public void AddForce(Vector3 force) => this.force += force;
 
     // Mass 1: the accumulated force is the acceleration.

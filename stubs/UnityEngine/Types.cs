@@ -5,16 +5,12 @@ namespace UnityEngine;
 
 public enum KeyCode
 {
-    None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-    LeftShift = 304, LeftControl = 306
+    Return = 13, Space = 32, A = 97
 }
 
 public enum Space { World = 0, Self = 1 }
 
-public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+public enum SendMessageOptions { DontRequireReceiver = 1 }
 
 public struct LayerMask { }
 
@@ -23,15 +19,13 @@ public abstract class PropertyAttribute : Attribute { }
 [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
 public class HeaderAttribute : PropertyAttribute
 {
-    public readonly string header;
-    public HeaderAttribute(string header) { this.header = header; }
+    public HeaderAttribute(string header) { }
 }
 
 [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 public sealed class RangeAttribute : PropertyAttribute
 {
-    public readonly float min, max;
-    public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+    public RangeAttribute(float min, float max) { }
 }
 
 [AttributeUsage(AttributeTargets.Field)]
