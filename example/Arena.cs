@@ -107,9 +107,11 @@ public class Arena
         waveManager.m_monkPrefab = monk;
         waveManager.m_waveInterval = 2;
         for (int i = 0; i < 4; i++)
-            waveManager.m_spawnPoints.Add(Child(waves, "SpawnPoint" + i).transform);
-        for (int i = 0; i < 4; i++)
-            waveManager.m_spawnPoints[i].position = new Vector3(-6 + 4 * i, 0, 6);
+        {
+            Transform point = Child(waves, "SpawnPoint" + i).transform;
+            point.position = new Vector3(-6 + 4 * i, 0, 6);
+            waveManager.m_spawnPoints.Add(point);
+        }
 
         GameObject flowObject = Inactive("MainGameFlow", Vector3.zero);
         flow = flowObject.AddComponent<MainGameFlow>();
@@ -125,8 +127,6 @@ public class Arena
         flow.action2Loop = Music(flowObject, "Action2Loop");
         flow.m_divinityVisualToPlug = new GameObject[] { Inactive("DivinityVisual", Vector3.zero) };
         flow.m_divinityWeaponRoot = Inactive("DivinityWeapon", Vector3.zero);
-        flow.m_divinityObjectsToShow = new GameObject[0];
-        flow.m_divinityObjectsToHide = new GameObject[0];
         BossSkillDash dash = flowObject.AddComponent<BossSkillDash>();
         dash.m_durationPreHit = 0.1f;
         dash.m_durationActive = 0.3f;
