@@ -39,7 +39,7 @@ namespace UnityEngine.SceneManagement
         static Scene active;
         public static Scene GetActiveScene() => active;
         public static Scene CreateScene(string sceneName) => new Scene { m_Name = sceneName };
-        public static bool SetActiveScene(Scene scene) { active = scene; return true; }
+        public static void SetActiveScene(Scene scene) { active = scene; }
         internal static void Reset() => active = default;
     }
 }
