@@ -1,4 +1,4 @@
-// Stand-in for HOTween: HOTween.To tweens named properties or fields of a target by reflection
+// Stand-in for HOTween: HOTween.To tweens named Vector3 properties of a target by reflection
 using System.Collections.Generic;
 using System.Reflection;
 using Holoville.HOTween.Core;
@@ -56,23 +56,19 @@ namespace Holoville.HOTween
 			return false;
 		}
 
-		/// <summary>Reads the named public property or field, or writes it when value is not null.</summary>
+		/// <summary>Reads the named public property, or writes it when value is not null.</summary>
 		object Access(string name, object value)
 		{
 			PropertyInfo p = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-			FieldInfo f = p == null ? target.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance) : null;
-			if (p == null && f == null) throw new System.MissingMemberException(target.GetType().Name, name);
-			if (value == null) return p != null ? p.GetValue(target) : f.GetValue(target);
-			if (p != null) p.SetValue(target, value); else f.SetValue(target, value);
+			if (p == null) throw new System.MissingMemberException(target.GetType().Name, name);
+			if (value == null) return p.GetValue(target);
+			p.SetValue(target, value);
 			return value;
 		}
 
 		static object Lerp(object a, object b, float t)
 		{
-			if (a is float fa) return fa * (1f - t) + System.Convert.ToSingle(b) * t;
-			if (a is Vector3 va) return va * (1f - t) + (Vector3)b * t;
-			if (a is Color ca) return ca * (1f - t) + (Color)b * t;
-			return t < 1f ? a : b;
+			return (Vector3)a * (1f - t) + (Vector3)b * t;
 		}
 	}
 
