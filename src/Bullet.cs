@@ -57,7 +57,7 @@ public class Bullet : MonoBehaviour {
                 m_timeCurrent += Time.deltaTime * m_weapon.curveSpeedMultiplier;
                 // Wraps the curve time back to zero once it passes the last key, looping the
                 // side-to-side offset.
-                if (m_timeCurrent >= m_weapon.m_trajectoryOffset[m_weapon.m_trajectoryOffset.length - 1].time)
+                if (m_weapon.m_trajectoryOffset != null && m_weapon.m_trajectoryOffset.length > 0 && m_timeCurrent >= m_weapon.m_trajectoryOffset[m_weapon.m_trajectoryOffset.length - 1].time)
                 {
                     m_timeCurrent = 0.0f;
                 }

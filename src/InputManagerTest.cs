@@ -28,8 +28,7 @@ public class InputManagerTest : MonoBehaviour
 
 	IEnumerator RemoveAllCallbacksEnum()
 	{
-		// Waits until the end of the frame so removal doesn't modify keyEvents while Update is
-		// still enumerating it.
+		// Waits until the end of the frame, after Update has dispatched this frame's input.
 		yield return new WaitForEndOfFrame();
 
 		InputManager.Instance.RemoveCallback( KeyCode.Space, InputEvent.KeyDown, SpaceDown );

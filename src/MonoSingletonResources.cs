@@ -21,7 +21,9 @@ public class MonoSingletonResources<T> : NamedMonoBehaviour where T : MonoSingle
                 {
                     // The path uses the full type name, including any namespace, so the prefab
                     // must be named that way.
-                    _instance = (Instantiate(Resources.Load("Prefabs/" + typeof(T).ToString())) as GameObject).GetComponent<T>();
+                    GameObject prefab = Resources.Load("Prefabs/" + typeof(T).ToString()) as GameObject;
+                    if (prefab != null)
+                        _instance = Instantiate(prefab).GetComponent<T>();
                     if (_instance == null)
                     {
                         Debug.LogWarning("The manager : " + typeof(T) + " could not be found. (" + "Prefabs/" + typeof(T) + ")");

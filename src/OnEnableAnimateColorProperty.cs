@@ -64,6 +64,8 @@ public class OnEnableAnimateColorProperty : OnEnableAnimateProperty
             mat.SetColor(propertyName, originalColor);
         if (delayedAction != null)
             delayedAction.Cancel();
+        if (tweener != null)
+            tweener.Kill();
     }
 	#endregion
 }

@@ -41,6 +41,8 @@ public class OnEnableAnimateFloatProperty : OnEnableAnimateProperty
 		// The configured target is saved because Yoyo and Incremental overwrite value during play.
 		savedInitialDestination = value;
 		currentLoops = 0;
+		// Read now for a disable during the delay, and again once the delay is over.
+		savedInitialValue = mat.GetFloat(propertyName);
 		delayedAction = this.DelayedAction(() =>
         {
 			// The start value is read after the delay, so anything that changes the property
@@ -102,6 +104,8 @@ public class OnEnableAnimateFloatProperty : OnEnableAnimateProperty
 		value = savedInitialDestination;
 		if (delayedAction != null)
 			delayedAction.Cancel();
+		if (tweener != null)
+			tweener.Kill();
     }
 
 	/// <summary>

@@ -38,6 +38,8 @@ public class OnEnableAnimateUVOffsetProperty : OnEnableAnimateProperty
 		this.mat = mat;
 		savedInitialDestination = destinationValue;
 		currentLoops = 0;
+		// Read now for a disable during the delay, and again once the delay is over.
+		savedInitialValue = mat.mainTextureOffset;
 		delayedAction = this.DelayedAction(() =>
         {
 			savedInitialValue = mat.mainTextureOffset;
@@ -89,6 +91,8 @@ public class OnEnableAnimateUVOffsetProperty : OnEnableAnimateProperty
         destinationValue = savedInitialDestination;
         if (delayedAction != null)
             delayedAction.Cancel();
+        if (tweener != null)
+            tweener.Kill();
     }
 	#endregion
 }

@@ -26,7 +26,8 @@ public class OnEnableOnHitGroundActivateScript : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if(tags.Contains(other.tag)) {
+		// Contacts still reach a disabled behaviour, so enabled is what stops the listening.
+		if(enabled && tags.Contains(other.tag)) {
 			scriptToActivate.enabled = true;
 			enabled = false;
 		}

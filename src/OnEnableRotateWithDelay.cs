@@ -22,6 +22,7 @@ public class OnEnableRotateWithDelay : MonoBehaviour
         // With random delay off, m_delayMax is used as a fixed delay and m_delayMin is ignored.
         float delay = m_randomDelay ? Random.Range(m_delayMin, m_delayMax) : m_delayMax;
         m_currentRotation = m_isLocal ? transform.localEulerAngles : transform.eulerAngles;
+        m_canRotate = false;
         StartCoroutine(StartRotating(delay));
     }
 

@@ -31,7 +31,7 @@ public class UIAppearingLabel : MonoBehaviour
             _text = value;
             _textIndex = 0;
             _textTimer = 0;
-            isAnimatingText = true;
+            isAnimatingText = !string.IsNullOrEmpty(value);
         }
     }
 
@@ -116,7 +116,7 @@ public class UIAppearingLabel : MonoBehaviour
                 {
                     bool end = false;
 
-                    while (!end)
+                    while (!end && _textIndex < text.Length - 1)
                     {
                         cachedLabel.text += text[_textIndex++];
 

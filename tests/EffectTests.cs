@@ -44,7 +44,7 @@ public class EffectTests
 		var g = Obj();
 		var a = On<OnEnableAnimateColorProperty>(g, c => { c.propertyName = "_C"; c.tweenOnlyAlpha = c.resetOnDisabling = true; c.duration = 1; c.ease = Ease.Linear; });
 		Run(3); Eq(new Color(.2f, .4f, .6f, .5f), C(g));
-		a.enabled = false; Eq(C0, C(g));
+		a.enabled = false; Run(2); Eq(C0, C(g));
 	}
 
 	[Fact]
@@ -68,6 +68,9 @@ public class EffectTests
 		Run(2); Eq(0, F(g));
 		Run(4); Eq((1f, true), (F(g), a.enabled));
 		Run(2); a.enabled = false; Eq((0f, 1f), (F(g), a.value));
+		Run(1); Eq(0, F(g));
+		g.GetComponent<Renderer>().sharedMaterial.SetFloat("_A", .5f); a.delay = 1;
+		a.enabled = true; Run(1); a.enabled = false; Eq(.5f, F(g));
 	}
 
 	[Fact]
@@ -120,6 +123,8 @@ public class EffectTests
 		Run(5); Eq(new Vector2(1, .5f), m.mainTextureOffset);
 		Run(2); Eq(new Vector2(.5f, .25f), m.mainTextureOffset);
 		Run(2); Eq((new Vector2(), false, new Vector2(1, .5f)), (m.mainTextureOffset, a.enabled, a.destinationValue));
+		a.resetOnDisabling = true; a.enabled = true; Run(3); a.enabled = false; Run(2); Eq(new Vector2(), m.mainTextureOffset);
+		m.mainTextureOffset = new Vector2(1, 1); a.delay = 1; a.enabled = true; Run(1); a.enabled = false; Eq(new Vector2(1, 1), m.mainTextureOffset);
 	}
 
 	[Fact]

@@ -126,6 +126,7 @@ public class MatchTests
         stopper.transform.position = new Vector3(-6, 0, 2);
         stopper.AddComponent<SphereCollider>().radius = 0.5f;
         stopper.AddComponent<BulletStopper>();
+        arena.players[0].m_weapon.m_trajectoryOffset = new AnimationCurve();
         arena.players[0].GameStarted();
         arena.Run("hold 0 Action1");
         Frames(1);

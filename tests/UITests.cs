@@ -99,6 +99,9 @@ public class UITests
         Assert.Equal(2, done);
         Run(1);
         Assert.Equal("xyz", l.cachedLabel.text);
+        l.text = "";
+        Run(1);
+        Assert.False(l.isAnimatingText);
     }
 
     [Fact]

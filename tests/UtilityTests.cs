@@ -98,6 +98,19 @@ public class UtilityTests
     }
 
     [Fact]
+    public void InputManagerCallbacksMayRemoveAndRegisterCallbacksDuringDispatch()
+    {
+        var m = InputManager.Instance; var got = new List<string>();
+        Action down = null;
+        down = () => { got.Add("down"); m.RemoveCallback(KeyCode.A, InputEvent.KeyDown, down); m.RegisterCallback(KeyCode.A, InputEvent.KeyUp, () => got.Add("up")); };
+        m.RegisterCallback(KeyCode.A, InputEvent.KeyDown, down);
+        m.RegisterCallback(KeyCode.Space, InputEvent.KeyDown, () => got.Add("space"));
+        Input.SetKey(KeyCode.A, true); Input.SetKey(KeyCode.Space, true); Step();
+        Input.SetKey(KeyCode.A, false); Step();
+        Assert.Equal("down,space,up", string.Join(",", got));
+    }
+
+    [Fact]
     public void PrefabInstantiatorSingleReplacesItselfOnceWithNestedPlaceholders()
     {
         var inner = Prefab("Inner");
@@ -214,6 +227,7 @@ public class UtilityTests
         Assert.Null(PrefabInstantiatorManager.Instance);
         MonoSingletonPrefab<PrefabInstantiatorManager>._triedOnce = false;
 
+        Assert.Contains("could not be found", Log(() => Assert.Null(ResMgr.Instance)));
         var p = Prefab("P"); p.AddComponent<ResMgr>();
         Resources.Register("Prefabs/ResMgr", p);
         var r = ResMgr.Instance;

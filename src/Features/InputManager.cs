@@ -284,13 +284,18 @@ namespace Features
 
 			if ( !disableKeyboardInput )
 			{
-				// A callback that registers or removes a key during this loop modifies the
-				// dictionary mid-enumeration; the test class defers removal to end of frame for
-				// this reason.
-				foreach( InputEvent keyEvent in keyEvents.Keys )
+				// Both levels are walked over copies, so a callback may register or remove
+				// callbacks; a key emptied earlier in this loop is skipped.
+				foreach( InputEvent keyEvent in new List<InputEvent>( keyEvents.Keys ) )
 				{                    
-					foreach( KeyCode keyCode in keyEvents[keyEvent].Keys )
+					if( !keyEvents.ContainsKey( keyEvent ) )
+						continue;
+
+					foreach( KeyCode keyCode in new List<KeyCode>( keyEvents[keyEvent].Keys ) )
 					{
+						if( !keyEvents.ContainsKey( keyEvent ) || !keyEvents[keyEvent].ContainsKey( keyCode ) )
+							continue;
+
 						if( keyEvent == InputEvent.KeyPressed )
 						{
 							if( Input.GetKey( keyCode ) )
