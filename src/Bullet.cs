@@ -39,7 +39,7 @@ public class Bullet : MonoBehaviour {
         // Schedules self-destruction after m_timeBeforeDestroy whether or not anything is hit.
         this.DelayedAction(OnDead, m_timeBeforeDestroy);
 
-        vfx = Instantiate(chBh.bulletVisual, transform.position, transform.rotation) as Transform;
+        vfx = Instantiate(chBh.bulletVisual, transform.position, transform.rotation);
         vfx.transform.parent = m_bulletVisual.transform;
         vfx.transform.localPosition = Vector3.zero;
         vfx.transform.localEulerAngles = Vector3.zero;
@@ -147,7 +147,7 @@ public class Bullet : MonoBehaviour {
             // target.
             for (int i = m_effectsPrefabs.Count - 1; i >= 0; i--)
             {
-                GameObject _vfx = Instantiate(m_effectsPrefabs[i], _objectHit.transform.position, Quaternion.identity) as GameObject;
+                GameObject _vfx = Instantiate(m_effectsPrefabs[i], _objectHit.transform.position, Quaternion.identity);
                 BulletEffect _be = _vfx.GetComponentInChildren<BulletEffect>();
                 if (_be != null)
                 {

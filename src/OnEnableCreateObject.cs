@@ -14,7 +14,7 @@ public class OnEnableCreateObject : NamedMonoBehaviour
 	private void OnEnable()
 	{
 		if(objectToCreate != null){
-			GameObject createdObj = Instantiate(objectToCreate, transform.position, transform.rotation) as GameObject;
+			GameObject createdObj = Instantiate(objectToCreate, transform.position, transform.rotation);
 			if (onCreationSetChildOfThisObject) {
 				// The copy is parented after it is placed, so it keeps its world pose.
 				createdObj.transform.parent = transform;

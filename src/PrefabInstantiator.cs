@@ -83,7 +83,7 @@ public abstract class PrefabInstantiator : NamedMonoBehaviour
 
         if (ptr != null)
         {
-            tr = Instantiate(ptr, transform.position, transform.rotation) as GameObject;
+            tr = Instantiate(ptr, transform.position, transform.rotation);
             // Scales multiply per axis: prefab (2,1,1) under placeholder (0.5,3,1) gives (1,3,1).
             // A zero scale on either side keeps the prefab's own scale.
             if (ptr.transform.localScale != Vector3.zero && transform.localScale != Vector3.zero)

@@ -43,7 +43,7 @@ public class SceneManager : Singleton<SceneManager>
     public GameObject[] FindGameObjectsWithTag(string tag)
     {
         if (objects.ContainsKey(typeof(GameObject)))
-            return (objects[typeof(GameObject)] as List<GameObject>).Where(o => o.tag == tag).Select(o => o).ToArray();
+            return (objects[typeof(GameObject)] as List<GameObject>).Where(o => o.tag == tag).ToArray();
         return null;
     }
 

@@ -72,7 +72,7 @@ public class ScriptTalk : NamedMonoBehaviour
     {
         bool soundPlaying = true;
 
-        var AudioSources = FindObjectsOfType<AudioSource>() as AudioSource[];
+        var AudioSources = FindObjectsOfType<AudioSource>();
         if (AudioSources != null && AudioSources.Length > 0)
         {
             List<AudioSource> sounds = new List<AudioSource>(AudioSources);

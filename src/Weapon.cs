@@ -22,7 +22,7 @@ public class Weapon : MonoBehaviour
 
         m_nextFireTime = Time.time + 1 / m_fireRate;
 
-        Bullet bullet = (Instantiate(m_bulletPrefab, transform.position, transform.rotation) as GameObject).GetComponent<Bullet>();
+        Bullet bullet = Instantiate(m_bulletPrefab, transform.position, transform.rotation).GetComponent<Bullet>();
         bullet.m_weapon = this;
         bullet.chBh = _owner;
         bullet.Init();
