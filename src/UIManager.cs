@@ -61,10 +61,10 @@ public class UIManager : MonoBehaviour
 		}
 		// The camera's scene pose is saved before it is moved to the title-screen anchor, so that
 		// OnSelectPlay can put it back.
-		originalCameraPosition = MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.transform.position;
-		originalCameraRotation = MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.transform.eulerAngles;
-		MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.transform.position = rootCameraPositionOrigin.transform.position;
-		MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.transform.rotation = rootCameraPositionOrigin.transform.rotation;
+		originalCameraPosition = MainGameFlow.Instance.mainCamera.transform.position;
+		originalCameraRotation = MainGameFlow.Instance.mainCamera.transform.eulerAngles;
+		MainGameFlow.Instance.mainCamera.transform.position = rootCameraPositionOrigin.transform.position;
+		MainGameFlow.Instance.mainCamera.transform.rotation = rootCameraPositionOrigin.transform.rotation;
 
 	}
 	#endregion
@@ -139,7 +139,7 @@ public class UIManager : MonoBehaviour
 		}
 
 		if(_changeGameFlow){
-			MonoSingletonPrefab<MainGameFlow>.Instance.SetState(_newState);
+			MainGameFlow.Instance.SetState(_newState);
 		}
 	}
 
@@ -163,13 +163,13 @@ public class UIManager : MonoBehaviour
 		// camera jump is not visible.
 		FadeToBlack(null, ()=>
 		{
-			MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.transform.position = originalCameraPosition;
-			MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.transform.eulerAngles = originalCameraRotation;
-			MonoSingletonPrefab<MainGameFlow>.Instance.EnterPlayersLobby();
+			MainGameFlow.Instance.mainCamera.transform.position = originalCameraPosition;
+			MainGameFlow.Instance.mainCamera.transform.eulerAngles = originalCameraRotation;
+			MainGameFlow.Instance.EnterPlayersLobby();
 			m_menuTitleRoot.SetActive(false);
 			m_menuPlayRoot.SetActive(true);
-			MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.GetComponent<OnEnableTweenDepthOfField>().focusRange = 1;
-			MonoSingletonPrefab<MainGameFlow>.Instance.mainCamera.GetComponent<OnEnableTweenDepthOfField>().enabled = true;
+			MainGameFlow.Instance.mainCamera.GetComponent<OnEnableTweenDepthOfField>().focusRange = 1;
+			MainGameFlow.Instance.mainCamera.GetComponent<OnEnableTweenDepthOfField>().enabled = true;
 		});
 	}
 
