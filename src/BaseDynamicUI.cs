@@ -24,10 +24,10 @@ public abstract class BaseDynamicUI : NamedMonoBehaviour
         }
     }
 
-    protected void FlipChildren(Transform robot, bool flip)
+    protected void FlipChildren(Transform root, bool flip)
     {
         List<Transform> roots = new List<Transform>();
-        roots.Add(robot);
+        roots.Add(root);
 
         FlipChildren(roots, flip);
     }
@@ -85,12 +85,12 @@ public abstract class BaseDynamicUI : NamedMonoBehaviour
 
         for (int i = 0; i < words.Length; i++)
         {
-            char[] a = words[i].ToCharArray();
-            if (a.Length > 0)
+            char[] letters = words[i].ToCharArray();
+            if (letters.Length > 0)
             {
-                a[0] = char.ToUpper(a[0]);
+                letters[0] = char.ToUpper(letters[0]);
             }
-            words[i] = new string(a);
+            words[i] = new string(letters);
         }
 
         return string.Join(" ", words);

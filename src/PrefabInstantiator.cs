@@ -75,20 +75,20 @@ public abstract class PrefabInstantiator : NamedMonoBehaviour
 
     public GameObject GenerateObject(bool isEditor)
     {
-        GameObject ptr;
+        GameObject prefab;
         if(!isEditor)
-            ptr = GetPrefabToGenerate();
+            prefab = GetPrefabToGenerate();
         else
-            ptr = GetPrefabToShow();
+            prefab = GetPrefabToShow();
 
-        if (ptr != null)
+        if (prefab != null)
         {
-            tr = Instantiate(ptr, transform.position, transform.rotation);
+            tr = Instantiate(prefab, transform.position, transform.rotation);
             // Scales multiply per axis: prefab (2,1,1) under placeholder (0.5,3,1) gives (1,3,1).
             // A zero scale on either side keeps the prefab's own scale.
-            if (ptr.transform.localScale != Vector3.zero && transform.localScale != Vector3.zero)
+            if (prefab.transform.localScale != Vector3.zero && transform.localScale != Vector3.zero)
             {
-                tr.transform.localScale = new Vector3(ptr.transform.localScale.x * transform.localScale.x, ptr.transform.localScale.y * transform.localScale.y, ptr.transform.localScale.z * transform.localScale.z);
+                tr.transform.localScale = new Vector3(prefab.transform.localScale.x * transform.localScale.x, prefab.transform.localScale.y * transform.localScale.y, prefab.transform.localScale.z * transform.localScale.z);
             }
             if (!isEditor)
             {
@@ -101,7 +101,7 @@ public abstract class PrefabInstantiator : NamedMonoBehaviour
             {
                 tr.transform.parent = transform;
             }
-            transform.name = ptr.transform.name + "_instantiator";
+            transform.name = prefab.transform.name + "_instantiator";
 
             if (!isEditor)
             {

@@ -72,10 +72,10 @@ public class ScriptTalk : NamedMonoBehaviour
     {
         bool soundPlaying = true;
 
-        var AudioSources = FindObjectsOfType<AudioSource>();
-        if (AudioSources != null && AudioSources.Length > 0)
+        var audioSources = FindObjectsOfType<AudioSource>();
+        if (audioSources != null && audioSources.Length > 0)
         {
-            List<AudioSource> sounds = new List<AudioSource>(AudioSources);
+            List<AudioSource> sounds = new List<AudioSource>(audioSources);
 
             // Takes the first source whose clip name contains tagSoundName. If that one is not
             // playing, the mouth closes even if another match plays.

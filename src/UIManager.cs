@@ -95,11 +95,11 @@ public class UIManager : MonoBehaviour
 					m_blackStripesFadeTimer = m_blackStripesFadeOutTime;
 					m_blackStripesPauseTimer = m_blackStripesPauseTime;
 					// Both component lists are disabled once the stripes are fully shown.
-					foreach(MonoBehaviour m_bScript in m_blackStripesComponentsOnShow){
-						m_bScript.enabled = false;
+					foreach(MonoBehaviour script in m_blackStripesComponentsOnShow){
+						script.enabled = false;
 					}
-					foreach(MonoBehaviour m_bScript in m_blackStripesComponentsOnHide){
-						m_bScript.enabled = false;
+					foreach(MonoBehaviour script in m_blackStripesComponentsOnHide){
+						script.enabled = false;
 					}
 				}
 			}else{
@@ -133,8 +133,8 @@ public class UIManager : MonoBehaviour
 		m_blackStripesRoot.SetActive(_mustDisplay);
 
 		if(_mustDisplay){
-			foreach(MonoBehaviour m_bScript in m_blackStripesComponentsOnShow){
-				m_bScript.enabled = true;
+			foreach(MonoBehaviour script in m_blackStripesComponentsOnShow){
+				script.enabled = true;
 			}
 		}
 
